@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DebuClickerGUIWindowToggle : MonoBehaviour
+{
+    public GUIControls.Window window;
+}
