@@ -81,7 +81,7 @@ public static class DebuClickerDictionaryExtensions {
     return Convert.ToString(dict[key]);
   }
 
-  public static string GetStringOrDefault(this IDictionary<string, object> dict, string key, string defaultValue) {
+  public static string GetStringOrDefault(this IDictionary<string, object> dict, string key, string defaultValue = null) {
     return Convert.ToString(dict.GetValueOrDefault(key, () => defaultValue));
   }
 

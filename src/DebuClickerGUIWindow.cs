@@ -1,6 +1,7 @@
 using UnityEngine;
 using ScottGarland;
 using GUIControls;
+using Space = GUIControls.Space;
 
 public class DebuClickerGUIWindow : MonoBehaviour
 {

@@ -43,7 +43,7 @@ public class EnemyDialog : MonoBehaviour
         var frames = _enemyType.idleClip.Concat(_enemyType.eatClip).Concat(_enemyType.mogumoguClip).Concat(_enemyType.mogumoguClip)
             .Select(i => new SpriteAnimationFrame(_enemyType.spritePrefix + i, 500))
             .ToArray();
-        var clip = new SpriteAnimationClip(frames, loop: true, playWhenAwake: true);
+        var clip = new SpriteAnimationClip(frames, loop: true);
         icon.GetComponent<SpriteAnimator>().clip = clip;
     }
 }

@@ -55,6 +55,10 @@ public class LazyProperty<T> : IReadOnlyReactiveProperty<T>, IDisposable
 		}
 	}
 
+	public bool HasValue {
+		get { return property.HasValue; }
+	}
+
 	public IDisposable Subscribe (IObserver<T> observer)
 	{
 		return property.Subscribe (observer);

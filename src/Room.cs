@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using UniRx;
 using ScottGarland;
 using UnityEngine;
 

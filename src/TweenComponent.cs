@@ -93,13 +93,14 @@ public abstract class TweenComponent : MonoBehaviour
 			allTypes
 				.First(t => t.FullName == this.typeName);
 
-		// The match is a public static method, inherited statics included, taking (GameObject,
-		// from, to) with the exact runtime types of the boxed values. Its result is cast to
-		// RxTween. With no match, method is null and Invoke throws.
+		// The match is a static method, public or not (inherited statics included, except private
+		// ones), taking (GameObject, from, to) with the exact runtime types of the boxed values.
+		// Its result is cast to RxTween. With no match, method is null and Invoke throws.
 		var method =
 			type
 				.GetMethods(
 					BindingFlags.Public
+					| BindingFlags.NonPublic
 					| BindingFlags.Static
 					| BindingFlags.FlattenHierarchy
 				)

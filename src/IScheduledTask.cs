@@ -1,0 +1,6 @@
+/// <summary>
+/// A task entered into a Scheduler.
+/// </summary>
+public interface IScheduledTask {
+	void Cancel();
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A state of StateMachine.
+/// </summary>
+public interface IState {
+	void OnEnter(IDictionary<string, object> parameters);
+	void OnExit();
+}

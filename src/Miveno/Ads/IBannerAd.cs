@@ -1,0 +1,8 @@
+namespace Miveno.Ads
+{
+    public interface IBannerAd
+    {
+        void Show();
+        void Hide();
+    }
+}
