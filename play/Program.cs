@@ -14,6 +14,7 @@ static class Program
 	{
 		var platform = RuntimePlatform.LinuxEditor;
 		var data = "play-data";
+		EngineHost.WebHost = "http://127.0.0.1:8080";
 		for (var i = 0; i + 1 < args.Length; i += 2) {
 			if (args[i] == "--platform") platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[i + 1]);
 			else if (args[i] == "--data") data = args[i + 1];
@@ -34,7 +35,7 @@ static class Program
 				case "": case "#": break;
 				case "look": Look(); break;
 				case "tap": Tap(arg); break;
-				case "gui": EngineHost.PressGui(int.Parse(arg)); EngineHost.RunFrame(); break;
+				case "gui": PressGui(arg); break;
 				case "wait": EngineHost.RunSeconds(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "pause": EngineHost.Pause(); break;
 				case "resume": EngineHost.Resume(); EngineHost.RunFrames(2); break;
@@ -70,6 +71,15 @@ static class Program
 		if (states) Console.WriteLine(path + ": <" + states.currentStateName + ">");
 		foreach (Transform child in t)
 			if (child.gameObject.activeSelf) Look(child, path + "/" + child.name);
+	}
+
+	/// <summary>Presses IMGUI control N, or the first one whose text is the argument.</summary>
+	static void PressGui(string numberOrText)
+	{
+		var index = numberOrText.All(char.IsDigit) ? int.Parse(numberOrText)
+			: EngineHost.GuiControls.ToList().FindIndex(c => c.EndsWith("] " + numberOrText));
+		EngineHost.PressGui(index);
+		EngineHost.RunFrame();
 	}
 
 	/// <summary>
@@ -116,8 +126,8 @@ static class Program
 	}
 
 	/// <summary>
-	/// An active object by name, or by the end of its path ("Dialog/BuyButton"); "NAME#2" is the
-	/// second such object, in the order the screen is listed.
+	/// An active object by name, or by the end of its path ("Dialog/BuyButton"), clones by their
+	/// prefab's name; "NAME#2" is the second such object, in the order the screen is listed.
 	/// </summary>
 	static GameObject Find(string nameOrPath)
 	{
@@ -128,7 +138,7 @@ static class Program
 			nameOrPath = nameOrPath.Substring(0, hash);
 		}
 		var found = new List<GameObject>();
-		foreach (var root in EngineHost.SceneRoots.Where(r => r.activeSelf)) FindAll(root.transform, root.name, nameOrPath, found);
+		foreach (var root in EngineHost.SceneRoots.Where(r => r.activeSelf)) FindAll(root.transform, root.name.Replace("(Clone)", ""), nameOrPath, found);
 		return found.Count >= index ? found[index - 1] : null;
 	}
 
@@ -136,6 +146,6 @@ static class Program
 	{
 		if (path == nameOrPath || path.EndsWith("/" + nameOrPath)) found.Add(t.gameObject);
 		foreach (Transform child in t)
-			if (child.gameObject.activeSelf) FindAll(child, path + "/" + child.name, nameOrPath, found);
+			if (child.gameObject.activeSelf) FindAll(child, path + "/" + child.name.Replace("(Clone)", ""), nameOrPath, found);
 	}
 }

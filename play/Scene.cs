@@ -211,7 +211,7 @@ static class Scene
 		window.title = "DebuClicker";
 		Add<DebuClickerGUIWindow>(debug).services = services;
 		Add<DeactivateExceptInEditor>(debug);
-		var toggle = Obj("DebugToggle");
+		var toggle = Obj("DebugToggle", debug);
 		Add<Collider>(toggle);
 		Add<DebuClickerGUIWindowToggle>(toggle).window = window;
 		Add<FPSCounter>(Obj("FPSCounter"));

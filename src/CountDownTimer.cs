@@ -65,11 +65,9 @@ public class CountDownTimer {
   }
 
   /// <summary>
-  /// Clearing the start time makes current read 0, even though the inner timer keeps its elapsed
-  /// value.
+  /// Freezes the remaining time; Start resumes from it.
   /// </summary>
   public void Stop() {
-    _startTime = 0f;
     _timer.Stop();
   }
 

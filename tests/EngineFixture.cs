@@ -10,17 +10,17 @@ using Xunit;
 
 static class EngineFixture
 {
-	const string RoomsJson = @"[{""id"":""a"",""display_name"":""A"",""base_cost"":10,""base_kps"":10},
-{""id"":""b"",""display_name"":""B"",""base_cost"":""100"",""base_kps"":100,""requirements"":[{""class"":""RequirementSetsubiCount"",""setsubi"":""a"",""count"":2}]}]";
+	static readonly string RoomsJson = @"[{'id':'a','display_name':'A','base_cost':10,'base_kps':10},
+{'id':'b','display_name':'B','base_cost':'100','base_kps':100,'requirements':[{'class':'RequirementSetsubiCount','setsubi':'a','count':2}]}]".Replace('\'', '"');
 
-	const string UpgradesJson = @"[{""id"":""teppan_1"",""display_name"":""T1"",""cost"":0,""abilities"":[{""class"":""AbilityTeppanLevel"",""level"":1,""gyoza_count_per_tap"":1}]},
-{""id"":""t2"",""display_name"":""T2"",""cost"":0,""abilities"":[{""class"":""AbilityTeppanLevel"",""level"":2,""gyoza_count_per_tap"":5,""income_bonus"":50}]},
-{""id"":""x2"",""display_name"":""X2"",""cost"":5,""abilities"":[{""class"":""AbilitySetsubiIncomeBonus"",""setsubi"":""a"",""bonus"":2}],
- ""requirements_to_buy"":[{""class"":""RequirementTapCount"",""count"":3}],""requirements_to_reveal"":[{""class"":""RequirementHighestKcal"",""kcal"":100}]},
-{""id"":""x3"",""display_name"":""X3"",""cost"":0,""abilities"":[{""class"":""AbilitySetsubiIncomeBonus"",""setsubi"":""a"",""bonus"":3},{""class"":""AbilityIncomeBonus"",""bonus"":10}],
- ""requirements_to_buy"":[{""class"":""RequirementSetsubiCount"",""setsubi"":""a""}]},
-{""id"":""p25"",""display_name"":""P"",""cost"":0,""abilities"":[{""class"":""AbilityIncomeBonus"",""bonus"":25}],""requirements_to_reveal"":[{""class"":""RequirementUpgradeOwned"",""upgrade"":""x3""}]},
-{""id"":""b9"",""display_name"":""B9"",""cost"":0,""abilities"":[{""class"":""AbilitySetsubiIncomeBonus"",""setsubi"":""b"",""bonus"":9}]}]";
+	static readonly string UpgradesJson = @"[{'id':'teppan_1','display_name':'T1','cost':0,'abilities':[{'class':'AbilityTeppanLevel','level':1,'gyoza_count_per_tap':1}]},
+{'id':'t2','display_name':'T2','cost':0,'abilities':[{'class':'AbilityTeppanLevel','level':2,'gyoza_count_per_tap':5,'income_bonus':50}]},
+{'id':'x2','display_name':'X2','cost':5,'abilities':[{'class':'AbilitySetsubiIncomeBonus','setsubi':'a','bonus':2}],
+ 'requirements_to_buy':[{'class':'RequirementTapCount','count':3}],'requirements_to_reveal':[{'class':'RequirementHighestKcal','kcal':100}]},
+{'id':'x3','display_name':'X3','cost':0,'abilities':[{'class':'AbilitySetsubiIncomeBonus','setsubi':'a','bonus':3},{'class':'AbilityIncomeBonus','bonus':10}],
+ 'requirements_to_buy':[{'class':'RequirementSetsubiCount','setsubi':'a'}]},
+{'id':'p25','display_name':'P','cost':0,'abilities':[{'class':'AbilityIncomeBonus','bonus':25}],'requirements_to_reveal':[{'class':'RequirementUpgradeOwned','upgrade':'x3'}]},
+{'id':'b9','display_name':'B9','cost':0,'abilities':[{'class':'AbilitySetsubiIncomeBonus','setsubi':'b','bonus':9}]}]".Replace('\'', '"');
 
 	// A fresh persistent data folder for the given platform.
 	public static string NewDataPath(RuntimePlatform platform = RuntimePlatform.LinuxEditor)

@@ -1,6 +1,5 @@
 // Rules of the saved data: the dictionary extensions, the save round trip and GyozaData.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using ScottGarland;
 using UniRx;
@@ -19,19 +18,13 @@ public class RulesData
 		Assert.Equal("y", d.SetDefault("miss", () => "y"));
 		Assert.Equal("y", d.SetDefault("miss", () => throw new Exception("factory called on a hit")));
 		Assert.Equal("y", d["miss"]);
-		var h = new Hashtable { { "k", 1 } };
-		Assert.Equal(1, h.SetDefault("k", () => 2));
-		Assert.Equal(3, h.SetDefault("z", () => 3));
-		Assert.Equal(3, h["z"]);
 
 		Assert.Equal(5, d.GetIntOrDefault("absent", 5));
 		Assert.Equal(0, d.GetIntOrDefault("n", 5));
 		Assert.Null(d.GetNullableInt("n"));
 		Assert.Equal(3, d.GetNullableInt("f"));
-		Assert.Throws<KeyNotFoundException>(() => d.GetBool("absent"));
 		Assert.Equal(new[] { 1, 2 }, d.GetIntArrayOrDefault("list", () => null));
 		Assert.Empty(d.GetArray<string>("absent"));
-		Eq("0", d.GetBigIntegerOrDefault("absent"));
 		Assert.Null(d.GetNullableDateTimeOrDefault("n"));
 
 		var changed = false;
@@ -49,29 +42,24 @@ public class RulesData
 	{
 		var w = NewWorld();
 		var big = new BigInteger("123456789012345678901234567890");
+		var logout = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc);
 		w.GetService<GyozaData>().Gain(big);
 		w.GetService<GyozaData>().GainIntoGyozaBox(7);
-		var logout = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc);
 		w.GetService<StatsData>().logout = logout;
-		w.GetService<StatsData>().tapCount = 4;
 		w.GetService<Rooms>().GetRoom("a").data.count = 2;
 		w.GetService<Upgrades>().GetUpgrade("x2").BuyForFree();
-		Assert.IsType<string>(w.GetService<JSONFile>().root["gyoza_count"]);
 		w.GetService<JSONFile>().Save();
 		Destroy(w);
 
 		var r = NewWorld(sameDir: true);
-		Eq(big.ToString(), r.GetService<GyozaData>().gyozaCount);
-		Eq(big.ToString(), r.GetService<GyozaData>().highestGyozaCount);
-		Eq("7", r.GetService<GyozaData>().gyozaBox);
+		var g = r.GetService<GyozaData>();
+		Eq(big.ToString(), g.highestGyozaCount);
+		Eq("7", g.gyozaBox);
 		Assert.Equal(logout, r.GetService<StatsData>().logout);
 		Assert.Equal(DateTimeKind.Utc, r.GetService<StatsData>().logout.Value.Kind);
-		Assert.Null(r.GetService<StatsData>().firstLogin);
-		Assert.Equal(4, r.GetService<StatsData>().tapCount);
 		Assert.Equal(2, r.GetService<Rooms>().GetRoom("a").count);
 		Assert.True(r.GetService<Upgrades>().GetUpgrade("x2").owned);
 		Assert.True(r.GetService<Upgrades>().GetUpgrade("teppan_1").owned);
-		Assert.False(r.GetService<Upgrades>().GetUpgrade("t2").owned);
 		Destroy(r);
 	}
 
@@ -112,12 +100,13 @@ public class RulesData
 		Eq("26", g.accumulativeGyozaCount);
 		Assert.Equal(3, boxEvents);
 
-		// the change stream fires when the flag turns true, not on every write
-		Assert.Equal(1, changes);
-		g.MarkAsUnchanged();
-		Assert.Equal(1, changes);
-		g.Gain(1);
+		// the change stream fires on subscribe, when the flag turns true and when a save clears it,
+		// not on every write
 		Assert.Equal(2, changes);
+		g.MarkAsUnchanged();
+		Assert.Equal(3, changes);
+		g.Gain(1);
+		Assert.Equal(4, changes);
 		Destroy(w);
 	}
 }

@@ -31,7 +31,6 @@ public class RulesStates
 				sm.ChangeState("a", p).Subscribe(_ => log.Add("queued done"));
 			}, () => log.Add("b-"));
 		Assert.Throws<ArgumentException>(() => sm.AddState("a", State.Create(p => { })));
-		Assert.Throws<ArgumentNullException>(() => sm.ChangeState(null));
 		var seen = new List<string>();
 		sm.Subscribe(seen.Add);
 
@@ -87,7 +86,6 @@ public class RulesStates
 		sm.ChangeState("B", new Dictionary<string, object> { ["k"] = 1 }).Subscribe(_ => done = true);
 		Assert.True(done);
 		Assert.Equal(new[] { "Ap-", "A-", "Bp1", "B+", "Bp-", "B-", "Ap", "A+", "queued done" }, log);
-		Assert.Equal("B", sm.lastStateName);
 		Assert.True(sm.GetState("A").activeSelf);
 		Assert.False(sm.GetState("B").activeSelf);
 

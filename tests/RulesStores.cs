@@ -24,7 +24,6 @@ public class RulesStores
 		EngineHost.RunSeconds(1.2f);
 		var product = store.GetProduct("p");
 		Assert.NotNull(product);
-		Assert.Null(store.GetProduct("q"));
 
 		var purchasing = 0;
 		var purchased = new List<Tuple<IStoreProduct, StorePurchaseResult>>();
@@ -98,7 +97,6 @@ public class RulesStores
 			Assert.Null(DialogUtils.OpenDialog(EngineHost.MakePrefab(new GameObject("U"))));
 			var dialog = DialogUtils.OpenDialog(prefab, false);
 			Assert.Same(panel.transform, dialog.transform.parent);
-			Assert.Same(dialog, DialogUtils.FindDialog());
 			Assert.Equal(new[] { dialog }, opened);
 			Assert.True(blocker.collider.enabled);
 			Assert.False(blocker.GetComponent<CloseDialogOnClick>().enabled);

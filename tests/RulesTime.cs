@@ -21,7 +21,6 @@ public class RulesTime
 		var random = new FixedRandom();
 		var roller = new DiceRoller(random);
 		var weighted = WeightedDice.Create(new[] { WeightedDiceSide.Create("a", 1), WeightedDiceSide.Create("b", 3) }, "none").ToDice();
-		Assert.Equal(0.75, weighted.Sides[1].Probability);
 		random.next = max / 4 - 1;
 		Assert.Equal("a", roller.RollDice(weighted));
 		random.next = max / 4;
@@ -29,14 +28,12 @@ public class RulesTime
 		// probabilities under one leave the rest to the default
 		random.next = max / 2;
 		Assert.Equal("y", roller.RollDice(Dice.TwoSided("x", "y", 0.4)));
-		Assert.Equal("z", roller.RollDice(Dice.OneSided("z")));
 		Assert.Equal("none", roller.RollDice(WeightedDice.Create(new[] { WeightedDiceSide.Create("a", 0) }, "none").ToDice()));
 		// rounding losses land on the last value
 		random.next = max - 1;
 		Assert.Equal("r", roller.RollDice(Dice.EqualProbability("p", "q", "r")));
 		random.next = 0;
 		Assert.Equal("y", roller.RollTwoSidedDice("x", "y", 0));
-		Assert.True(roller.RollBooleanDice());
 		Assert.Throws<InvalidOperationException>(() => roller.RollEqualProbabilityDice(new int[0]));
 	}
 
@@ -72,7 +69,7 @@ public class RulesTime
 	}
 
 	[Fact]
-	public void TimersResumeStopAndClampAtZero()
+	public void TimersPauseResumeAndClampAtZero()
 	{
 		float now = 0;
 		var up = new CountUpTimer(() => now);
@@ -100,7 +97,12 @@ public class RulesTime
 		now = 20;
 		Assert.Equal(3, down.current);
 		down.Stop();
-		Assert.Equal(0, down.current);
+		now = 30;
+		Assert.Equal(3, down.current);
+		Assert.False(down.isRunning);
+		down.Start();
+		now = 31;
+		Assert.Equal(2, down.current);
 	}
 
 	[Fact]

@@ -1,11 +1,9 @@
 // Stand-in for LiveAid's plugin (Aid), which loads and shows LiveAid's popup: it logs each call;
-// showDialog counts the popups shown in dialogsShown, for the host to see.
+// showDialog opens the popup as a NativeWindow.
 using UnityEngine;
 
 public static class Aid
 {
-    public static int dialogsShown;
-
     public static void aidWillLoad(bool isTextPopup, string aidId)
     {
         Debug.Log($"Aid: aidWillLoad({isTextPopup}, {aidId})");
@@ -13,8 +11,8 @@ public static class Aid
 
     public static void showDialog()
     {
-        dialogsShown++;
         Debug.Log("Aid: showDialog");
+        NativeWindow.Open(new[] { "LiveAid" }, new[] { "Close" }, i => { });
     }
 
     public static void aidDidEnterBackground()

@@ -1,6 +1,5 @@
 // Stand-in for the native review request window (ReviewRequestWindow, ReviewRequestContext).
-// Show opens it by keeping its context in openContext; the player answers it through the host
-// with Answer, which closes it and hands the answer to the callback.
+// Show opens it as a NativeWindow; the player's answer closes it and goes to the callback.
 using System;
 using UnityEngine;
 
@@ -17,28 +16,17 @@ public static class ReviewRequestWindow
 {
     public enum UserResponse { Rated, Remind, Never }
 
-    public static ReviewRequestContext openContext;
-
-    static Action<UserResponse> _callback;
-
-    public static bool isOpen
-    {
-        get { return openContext != null; }
-    }
+    public static bool isOpen { get; private set; }
 
     public static void Show(ReviewRequestContext context, Action<UserResponse> callback)
     {
-        Debug.Log($"ReviewRequestWindow: {context.title}: {context.message} [{context.rate} | {context.remind} | {context.decline}]");
-        openContext = context;
-        _callback = callback;
-    }
-
-    public static void Answer(UserResponse response)
-    {
-        Debug.Log($"ReviewRequestWindow: answered {response}");
-        var callback = _callback;
-        openContext = null;
-        _callback = null;
-        callback(response);
+        Debug.Log($"ReviewRequestWindow: {context.title}: {context.message}");
+        isOpen = true;
+        var answers = new[] { UserResponse.Rated, UserResponse.Remind, UserResponse.Never };
+        NativeWindow.Open(new[] { context.title, context.message }, new[] { context.rate, context.remind, context.decline }, i => {
+            Debug.Log($"ReviewRequestWindow: answered {answers[i]}");
+            isOpen = false;
+            callback(answers[i]);
+        });
     }
 }

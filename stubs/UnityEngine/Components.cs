@@ -67,7 +67,6 @@ namespace UnityEngine
 			set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
 		}
 
-		public Transform root { get { return parentField == null ? this : parentField.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
@@ -121,8 +120,6 @@ namespace UnityEngine
 		{
 			return StartCoroutine((IEnumerator)Engine.Send(this, methodName, value));
 		}
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
 	public class YieldInstruction { }
@@ -196,14 +193,15 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop, mute;
-		public float volume = 1;
+		public bool loop;
 
-		public bool isPlaying { get; private set; }
+		// Nothing is played: a sound counts as playing for its clip's length, or for good when looping.
+		float _end = -1;
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { isPlaying = true; }
+		public bool isPlaying { get { return Time.time < _end; } }
+
+		public void Play() { _end = loop ? float.MaxValue : Time.time + (clip ? clip.length : 0); }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { _end = Mathf.Max(_end, Time.time + (clip ? clip.length : 0)); }
 	}
 
 	public static class AudioListener

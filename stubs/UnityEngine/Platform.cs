@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static float time { get { return (float)Engine.time; } }
 		public static float unscaledTime { get { return time; } }
 		public static float fixedTime { get { return time; } }
-		public static float realtimeSinceStartup { get { return time; } }
 		public static float deltaTime { get { return Engine.step; } }
 		public static float unscaledDeltaTime { get { return Engine.step; } }
 		public static int frameCount { get { return Engine.frameCount; } }
@@ -35,8 +34,6 @@ namespace UnityEngine
 		{
 			get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.LinuxEditor; }
 		}
-
-		public static bool isPlaying { get { return true; } }
 
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 	}
