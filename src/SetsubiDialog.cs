@@ -39,9 +39,9 @@ public class SetsubiDialog : MonoBehaviour {
 		}
 
 		var tutorial = Services.main.GetService<TutorialData>();
-		// During the "BuyCustomers" tutorial step the dialog closes after any buy attempt, so the
+		// During the "BuySetsubi" tutorial step the dialog closes after any buy attempt, so the
 		// tutorial can move on.
-		if (tutorial.state == "BuyCustomers") {
+		if (tutorial.state == "BuySetsubi") {
 			DialogUtils.CloseDialog();
 		}
 
