@@ -165,7 +165,7 @@ static class Scene
 
 		var iap = Add<IAPManager>(Obj("IAPManager"));
 		var store = Obj("Store", null, "Store");
-		var stores = States(store, null, Platforms);
+		var stores = PlatformStates(store);
 		Add<EditorStore>(stores.states[0]).products = new[] { new EditorStoreProduct("teppan_gold", "金の鉄板", "課金で手に入る最高の鉄板。", "¥120") };
 		Add<AndroidStore>(stores.states[1]).productIdentifiers = new[] { "teppan_gold" };
 		var iosStore = Add<IOSStore>(stores.states[2]);
@@ -195,7 +195,7 @@ static class Scene
 		modal.insterstitialAd.enabled = false;
 
 		var videoAd = Obj("VideoAd");
-		var videoStates = States(videoAd, null, Platforms);
+		var videoStates = PlatformStates(videoAd);
 		foreach (var state in videoStates.states) {
 			state.tag = "VideoAdManager";
 			Add<VideoAdManager>(state);
@@ -468,6 +468,17 @@ static class Scene
 		var states = Add<StateManager>(go);
 		states.defaultState = defaultState;
 		states.states = names.Select(n => Obj(n, go)).ToList();
+		return states;
+	}
+
+	/// <summary>
+	/// One state a platform, saved inactive: only the one the platform selects (in its Awake) is
+	/// awoken.
+	/// </summary>
+	static StateManager PlatformStates(GameObject go)
+	{
+		var states = States(go, null, Platforms);
+		foreach (var state in states.states) state.SetActive(false);
 		return states;
 	}
 

@@ -157,6 +157,7 @@ namespace UnityEngine
 				{
 					behaviours.Remove(b);
 					loaded.Remove(b);
+					StopCoroutines(b);
 				}
 			}
 			return go;

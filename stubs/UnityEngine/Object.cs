@@ -1,10 +1,8 @@
 // Stand-in for the Unity engine: Object (null once destroyed, Instantiate cloning a hierarchy,
 // Destroy at the end of the frame), GameObject and Component.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
