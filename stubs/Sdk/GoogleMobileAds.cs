@@ -1,6 +1,6 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api: BannerView, InterstitialAd). No ad network:
 // the ads log what they are asked; an interstitial answers LoadAd a frame later with OnAdLoaded,
-// as the SDK would.
+// as the SDK would, and on Android its screen pauses the app until the next frame.
 using System;
 using UniRx;
 using UnityEngine;
@@ -61,6 +61,11 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             Debug.Log($"GoogleMobileAds: interstitial {_adUnitId} Show");
+            // On Android the ad's own screen sends the app to the background until it is closed.
+            if (Application.platform == RuntimePlatform.Android) {
+                EngineHost.Pause();
+                Observable.NextFrame().Subscribe(_ => EngineHost.Resume());
+            }
         }
 
         public void Destroy()
