@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the attributes src/ and UniRx put on their classes and fields,
-// the physics types UniRx's triggers name (empty: there is no physics), and the namespaces that
+// the physics and animation types UniRx names (empty: there is neither), and the namespaces that
 // only a using directive needs.
 using System;
 
@@ -22,8 +22,8 @@ namespace UnityEngine
 
 	public class Collision { }
 	public class Collision2D { }
-	public class Collider2D : Component { }
-	public class Joint2D : Component { }
+	public class Collider2D { }
+	public class Joint2D { }
 	public class AnimationCurve { }
 }
 
