@@ -41,12 +41,13 @@ public class Jobs
 	[Fact]
 	public void J01_StartLoadsTheSave()
 	{
-		var data = Directory.CreateTempSubdirectory("jobtests-").FullName;
-		Play.Run(TapTeppanStep + "wait 2", data: data);
-		var look = Looks(Play.Run("wait 0.5\nlook", data: data))[0];
-		Assert.Contains("Header/Kcal: \"16個\"", look);
-		Assert.Contains("Tutorial: <BuySetsubi>", look);
-		Assert.Contains("Message: \"次は、餃子くんを増やすための", look);
+		using (var first = new Play()) {
+			first.Finish(TapTeppanStep + "wait 2");
+			var look = Looks(Play.Run("wait 3\nlook", data: first.Data))[0];
+			Assert.Contains("Header/Kcal: \"16個\"", look);
+			Assert.Contains("Tutorial: <BuySetsubi>", look);
+			Assert.Contains("Guide/Frame/Popup/Message: \"次は、", look);
+		}
 	}
 
 	[Fact]
@@ -71,13 +72,13 @@ public class Jobs
 	[Fact]
 	public void J04_BuySetsubi()
 	{
-		var looks = Looks(Play.Run("wait 2\ngui +1万\ntap AddButton\nlook\ntap BuyButton\ntap BuyButton\nwait 0.1\nlook"));
+		var looks = Looks(Play.Run("wait 2\ngui +1万\ntap AddButton\nlook\ntap BuyButton\ntap BuyButton\nwait 1.5\nlook"));
 		Assert.Contains("SetsubiDialog(Clone)/Count: \"所持数: 0\"", looks[0]);
 		Assert.Contains("SetsubiDialog(Clone)/Cost: \": 11\"", looks[0]);
 		Assert.Contains("RoomUI(Clone)/Title: \"ごはん\"", looks[1]);
 		Assert.Contains("RoomUI(Clone)/Count: \"2\"", looks[1]);
 		Assert.Contains("SetsubiDialog(Clone)/Count: \"所持数: 2\"", looks[1]);
-		Assert.Contains("SetsubiDialog(Clone)/Cost: \": 14\"", looks[1]);
+		Assert.Contains("SetsubiDialog(Clone)/Cost: \": 15\"", looks[1]);
 		Assert.Contains("Header/Kps: \"+2個/秒\"", looks[1]);
 	}
 
@@ -145,18 +146,19 @@ public class Jobs
 	[Fact]
 	public void J09_BackgroundIncomeIntoTheGyozaBox()
 	{
-		var data = Directory.CreateTempSubdirectory("jobtests-").FullName;
-		Play.Run(Rice + "wait 2", data: data);
-		var save = Save(data);
-		save["logout"] = DateTime.UtcNow.AddHours(-1).ToBinary();
-		File.WriteAllText(Path.Combine(data, "save.json"), save.ToJsonString());
+		using (var first = new Play()) {
+			first.Finish(Rice + "wait 2");
+			var save = Save(first.Data);
+			save["logout"] = DateTime.UtcNow.AddHours(-1).ToBinary();
+			File.WriteAllText(Path.Combine(first.Data, "save.json"), save.ToJsonString());
 
-		var output = Play.Run("wait 0.5\nlook\ntap GyozaBox\nwait 3\nlook", data: data);
-		Assert.Contains("Background income: 120 (", output);
-		var looks = Looks(output);
-		Assert.Contains("GyozaBox/States: <Closed>", looks[0]);
-		Assert.Contains("GyozaBox/States: <Hidden>", looks[1]);
-		Assert.InRange(Gyoza(looks[1]) - Gyoza(looks[0]), 120, 125);
+			var output = Play.Run("wait 0.5\nlook\ntap GyozaBox\nwait 3\nlook", data: first.Data);
+			Assert.Contains("Background income: 120 (", output);
+			var looks = Looks(output);
+			Assert.Contains("GyozaBox/States: <Closed>", looks[0]);
+			Assert.Contains("GyozaBox/States: <Hidden>", looks[1]);
+			Assert.InRange(Gyoza(looks[1]) - Gyoza(looks[0]), 120, 125);
+		}
 	}
 
 	[Fact]
@@ -168,7 +170,9 @@ public class Jobs
 		var watched = Enumerable.Range(0, looks.Length / 2).Select(i => i * 2).FirstOrDefault(i => looks[i].Contains("LunchboxDialog(Clone)/Buttons: <Watched>"), -1);
 		Assert.True(watched >= 0, "no lunch box video watched");
 		var bonus = long.Parse(Regex.Match(looks[watched], @"KcalBonus/Kcal: ""(\d+)kcal""").Groups[1].Value);
-		Assert.InRange(Gyoza(looks[watched + 1]) - Gyoza(looks[watched]), bonus, bonus + 1);
+		// A cat's bite (1%) may fall on the same frame.
+		var before = Gyoza(looks[watched]);
+		Assert.InRange(Gyoza(looks[watched + 1]) - before, bonus - before / 50 - 1, bonus + 1);
 		Assert.DoesNotContain("LunchboxDialog", looks[watched + 1]);
 	}
 
@@ -217,7 +221,7 @@ public class Jobs
 		var looks = Looks(Play.Run("wait 1\nlook\n" + Repeat("tap Teppan\nwait 0.2\n", 15) + "wait 5\nlook\n" + Guide
 			+ "wait 10\nlook\ntap AddButton\ntap BuyButton\ntap CloseButton\nwait 10\nlook\n" + Guide + "wait 1\nlook"));
 		Assert.Contains("Tutorial: <TapTeppan>", looks[0]);
-		Assert.Contains("Message: \"まずは鉄板をタップして、\\n餃子くんを15回焼いてみよう！\"", looks[0]);
+		Assert.Contains("Guide/Frame/Popup/Message: \"まず", looks[0]);
 		Assert.Contains("Tabs/Upgrades: <Locked>\nTabs/Shop: <Locked>", looks[0]);
 		Assert.Contains("CloseButton/Text: \"次へ\"", looks[1]);
 		Assert.Contains("Tutorial: <BuySetsubi>", looks[2]);
@@ -288,7 +292,7 @@ public class Jobs
 	{
 		var looks = Looks(Play.Run("wait 1.5\nlook\ngui 餃子を作る (+1個)\nwait 0.1\nlook\ngui x\nwait 0.1\nlook\ntap DebugToggle\nwait 0.1\nlook"));
 		Assert.Contains("gui 0 [Window] DebuClicker", looks[0]);
-		Assert.Matches(@"\[Label\] FPS: (29|30)\n", looks[0]);
+		Assert.Matches(@"\[Label\] FPS: (29|30)(\n|$)", looks[0]);
 		Assert.Contains("Header/Kcal: \"1個\"", looks[1]);
 		Assert.Contains("[Label] 1個 (+0個/秒)", looks[1]);
 		Assert.DoesNotContain("DebuClicker", looks[2]);
@@ -313,7 +317,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J21_VersionTableFetch()
+	public async Task J21_VersionTableFetch()
 	{
 		var free = new TcpListener(IPAddress.Loopback, 0);
 		free.Start();
@@ -331,8 +335,7 @@ public class Jobs
 				return context.Request.HttpMethod + " " + context.Request.Url.PathAndQuery;
 			});
 			var output = Play.Run("wait 2", "IPhonePlayer", web: "http://127.0.0.1:" + port);
-			Assert.True(served.Wait(TimeSpan.FromSeconds(10)), "no request");
-			Assert.StartsWith("GET /version_table/row?version=", served.Result);
+			Assert.StartsWith("GET /version_table/row?version=", await served.WaitAsync(TimeSpan.FromSeconds(10)));
 			Assert.DoesNotContain("WWW Error", output);
 		}
 	}

@@ -18,11 +18,13 @@ sealed class Play : IDisposable
 	readonly Stopwatch _clock = Stopwatch.StartNew();
 	readonly StringBuilder _output = new StringBuilder();
 	int _read;
+	readonly bool _ownData;
 
 	public readonly string Data;
 
 	public Play(string platform = "LinuxEditor", string data = null, string web = "http://127.0.0.1:1")
 	{
+		_ownData = data == null;
 		Data = data ?? Directory.CreateTempSubdirectory("jobtests-").FullName;
 		var start = new ProcessStartInfo("dotnet") {
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
@@ -94,5 +96,6 @@ sealed class Play : IDisposable
 	{
 		if (!_process.HasExited) _process.Kill(true);
 		_process.Dispose();
+		if (_ownData) Directory.Delete(Data, true);
 	}
 }
