@@ -166,7 +166,10 @@ static class Scene
 		var iap = Add<IAPManager>(Obj("IAPManager"));
 		var store = Obj("Store", null, "Store");
 		var stores = PlatformStates(store);
-		Add<EditorStore>(stores.states[0]).products = new[] { new EditorStoreProduct("teppan_gold", "金の鉄板", "課金で手に入る最高の鉄板。", "¥120") };
+		// The editor's store answers unpaid, as every store of this host does.
+		var editorProduct = new EditorStoreProduct("teppan_gold", "金の鉄板", "課金で手に入る最高の鉄板。", "¥120");
+		editorProduct.result = StorePurchaseResult.Failed;
+		Add<EditorStore>(stores.states[0]).products = new[] { editorProduct };
 		Add<AndroidStore>(stores.states[1]).productIdentifiers = new[] { "teppan_gold" };
 		var iosStore = Add<IOSStore>(stores.states[2]);
 		iosStore.productIdentifiers = new[] { "teppan_gold" };

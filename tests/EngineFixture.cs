@@ -15,7 +15,7 @@ static class EngineFixture
 
 	static readonly string UpgradesJson = @"[{'id':'teppan_1','display_name':'T1','cost':0,'abilities':[{'class':'AbilityTeppanLevel','level':1,'gyoza_count_per_tap':1}]},
 {'id':'t2','display_name':'T2','cost':0,'abilities':[{'class':'AbilityTeppanLevel','level':2,'gyoza_count_per_tap':5,'income_bonus':50}]},
-{'id':'x2','display_name':'X2','cost':5,'abilities':[{'class':'AbilitySetsubiIncomeBonus','setsubi':'a','bonus':2}],
+{'id':'x2','product_identifier':'x2','display_name':'X2','cost':5,'abilities':[{'class':'AbilitySetsubiIncomeBonus','setsubi':'a','bonus':2}],
  'requirements_to_buy':[{'class':'RequirementTapCount','count':3}],'requirements_to_reveal':[{'class':'RequirementHighestKcal','kcal':100}]},
 {'id':'x3','display_name':'X3','cost':0,'abilities':[{'class':'AbilitySetsubiIncomeBonus','setsubi':'a','bonus':3},{'class':'AbilityIncomeBonus','bonus':10}],
  'requirements_to_buy':[{'class':'RequirementSetsubiCount','setsubi':'a'}]},

@@ -98,13 +98,15 @@ public class Jobs
 	[Fact]
 	public void J06_PaidUpgradesThroughTheStore()
 	{
-		var script = Tutorial + "tap Tabs/Shop\nwait 2\ntap kakin/UpgradeUI\nlook\ntap BuyButton\nlook\nwait 1.5\nlook\ntap Tabs/Home\nwait 0.1\nlook";
+		var script = Tutorial + "tap Tabs/Shop\nwait 2\ntap kakin/UpgradeUI\nlook\ntap BuyButton\nlook\nwait 1.5\nlook\ntap MessageDialog/OKButton\ntap Tabs/Home\nwait 0.1\nlook";
+		// Every store here answers unpaid: the editor's reports a failure, Android's nothing.
 		var editor = Looks(Play.Run(script));
 		Assert.Contains("UpgradeDialog(Clone)/Cost: \": ¥120\"", editor[0]);
 		Assert.Contains("BlackScreen: [black]", editor[1]);
-		Assert.Contains("kakin/UpgradeUI(Clone): <Owned>", editor[2]);
+		Assert.Contains("MessageDialog(Clone)/Message: \"購入に失敗しました。\"", editor[2]);
+		Assert.Contains("kakin/UpgradeUI(Clone): <Unlocked>", editor[2]);
 		Assert.DoesNotContain("BlackScreen", editor[2]);
-		Assert.Contains("Home/Teppan: [teppan_gold]", editor[3]);
+		Assert.Contains("Home/Teppan: [teppan_1]", editor[3]);
 
 		var output = Play.Run(script, "Android");
 		Assert.Contains("purchase teppan_gold", output);

@@ -41,6 +41,7 @@ public class RulesIncome
 		var steps = new Dictionary<double, long> { [4] = 480, [8] = 720, [12] = 864, [24] = 1080, [48] = 1200, [100] = 1200 };
 		foreach (var p in steps)
 			Eq((1336 * p.Value).ToString(), income.ComputeBackgroundIncomeForTime(TimeSpan.FromHours(p.Key)));
+		Destroy(w);
 	}
 
 	[Fact]

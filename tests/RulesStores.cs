@@ -81,6 +81,28 @@ public class RulesStores
 	}
 
 	[Fact]
+	public void StoreListenerGrantsTheUpgradeOfABoughtProduct()
+	{
+		var w = NewWorld();
+		Singletone<AndroidInAppPurchaseManager>.instance.inventory.MarkPurchased("x2");
+		var store = Load(() =>
+		{
+			w.gameObject.tag = "MainServices";
+			new GameObject("Black", typeof(UISprite)).tag = "BlackScreen";
+			new GameObject("Modal", typeof(ShowModalOnReboot)).tag = "ShowModalOnReboot";
+			var go = new GameObject("Store");
+			go.AddComponent<AndroidStore>().productIdentifiers = new[] { "x2" };
+			return go.AddComponent<StoreListener>();
+		});
+		EngineHost.RunFrames(5);
+		Assert.True(w.GetService<Upgrades>().GetUpgrade("x2").owned);
+		foreach (var tag in new[] { "BlackScreen", "ShowModalOnReboot" })
+			UnityEngine.Object.DestroyImmediate(GameObject.FindWithTag(tag));
+		Destroy(store);
+		Destroy(w);
+	}
+
+	[Fact]
 	public void DialogUtilsOpensOnlyDialogsAndSwitchesTheBlocker()
 	{
 		NewDataPath();
