@@ -307,7 +307,8 @@ static class Scene
 		Sprite(lunchbox, "Sprite", "lunchbox");
 		Add<LunchboxScheduler>(Obj("LunchboxScheduler", home)).lunchbox = lunchbox;
 
-		var adIcon = Add<HomeAdIconController>(Obj("HomeAdIcon", home));
+		// Outside Home, so that it hides the icon on the other screens.
+		var adIcon = Add<HomeAdIconController>(Obj("HomeAdIcon"));
 		adIcon.screens = screens;
 		adIcon.icon = Add<NendAdIcon>(Obj("NendAdIcon", adIcon.gameObject));
 		adIcon.dummy = Sprite(adIcon.gameObject, "Dummy", "ad_icon_dummy").gameObject;

@@ -5,11 +5,10 @@ using UnityEngine;
 public static class DataExtensions
 {
   /// <summary>
-  /// Emits when the flag turns true and again when MarkAsUnchanged clears it after a save, so
-  /// changes made while it was already true are seen too.
+  /// Emits only when the flag turns true; clearing it via MarkAsUnchanged emits nothing.
   /// </summary>
   public static IObservable<Unit> OnChanged(this IData data)
   {
-    return data.changed.Select(_ => Unit.Default);
+    return data.changed.Where(c => c).Select(_ => Unit.Default);
   }
 }

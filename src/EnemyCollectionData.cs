@@ -45,7 +45,7 @@ public class EnemyCollectionData : MonoBehaviour, IData
         // changed.
         if (!IsKnownEnemy(enemyID)) {
             rawKnownEnemies.Add(enemyID);
-            _changed.Value = true;
+            _changed.SetValueAndForceNotify(true);
         }
     }
 

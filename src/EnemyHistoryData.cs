@@ -94,7 +94,7 @@ public class EnemyHistoryData : MonoBehaviour, IData
         entry.SetBigInteger("total_damage", totalDamage);
         entry.SetBool("background", background);
         rawEnemies.Add(entry);
-        _changed.Value = true;
+        _changed.SetValueAndForceNotify(true);
     }
 
     public void MarkAsUnchanged()

@@ -54,7 +54,7 @@ public class GyozaData : MonoBehaviour, IData
         }
         set {
             _json.root.SetBigInteger("gyoza_count", value);
-            _changed.Value = true;
+            _changed.SetValueAndForceNotify(true);
         }
     }
 
@@ -64,7 +64,7 @@ public class GyozaData : MonoBehaviour, IData
         }
         set {
             _json.root.SetBigInteger("accumulative_gyoza_count", value);
-            _changed.Value = true;
+            _changed.SetValueAndForceNotify(true);
         }
     }
 
@@ -74,7 +74,7 @@ public class GyozaData : MonoBehaviour, IData
         }
         set {
             _json.root.SetBigInteger("highest_gyoza_count", value);
-            _changed.Value = true;
+            _changed.SetValueAndForceNotify(true);
         }
     }
 
@@ -84,7 +84,7 @@ public class GyozaData : MonoBehaviour, IData
         }
         set {
             _json.root.SetBigInteger("gyoza_box", value);
-            _changed.Value = true;
+            _changed.SetValueAndForceNotify(true);
             // Listeners are notified on every write, including resetting the box to zero.
             _onGyozaBoxChanged.OnNext(Unit.Default);
         }

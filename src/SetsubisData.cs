@@ -33,7 +33,7 @@ public class SetsubisData : MonoBehaviour, IData
       set
       {
         _dict.SetInt("count", value);
-        _data._changed.Value = true;
+        _data._changed.SetValueAndForceNotify(true);
       }
     }
   }

@@ -27,7 +27,7 @@ public class StatsData : MonoBehaviour, IData
     set
     {
       _json.root.SetNullableDateTime("first_login", value);
-      _changed.Value = true;
+      _changed.SetValueAndForceNotify(true);
     }
   }
 
@@ -37,7 +37,7 @@ public class StatsData : MonoBehaviour, IData
     set
     {
       _json.root.SetNullableDateTime("logout", value);
-      _changed.Value = true;
+      _changed.SetValueAndForceNotify(true);
     }
   }
 
@@ -47,7 +47,7 @@ public class StatsData : MonoBehaviour, IData
     set
     {
       _json.root.SetInt("tap_count", value);
-      _changed.Value = true;
+      _changed.SetValueAndForceNotify(true);
     }
   }
 
@@ -60,7 +60,7 @@ public class StatsData : MonoBehaviour, IData
     set
     {
       _json.root.SetBigInteger("total_eating_production", value);
-      _changed.Value = true;
+      _changed.SetValueAndForceNotify(true);
     }
   }
 
@@ -74,7 +74,7 @@ public class StatsData : MonoBehaviour, IData
     set
     {
       _json.root.SetInt("enemy_count", value);
-      _changed.Value = true;
+      _changed.SetValueAndForceNotify(true);
     }
   }
 
@@ -84,7 +84,7 @@ public class StatsData : MonoBehaviour, IData
     set
     {
       _json.root.SetInt("enemy_kill_count", value);
-      _changed.Value = true;
+      _changed.SetValueAndForceNotify(true);
     }
   }
 
@@ -97,7 +97,7 @@ public class StatsData : MonoBehaviour, IData
     set
     {
       _json.root.SetBigInteger("accumulative_damage", value);
-      _changed.Value = true;
+      _changed.SetValueAndForceNotify(true);
     }
   }
 

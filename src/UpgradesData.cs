@@ -31,7 +31,7 @@ public class UpgradesData : MonoBehaviour, IData
       set
       {
         _dict.SetBool("owned", value);
-        _data._changed.Value = true;
+        _data._changed.SetValueAndForceNotify(true);
       }
     }
   }

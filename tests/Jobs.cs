@@ -72,7 +72,8 @@ public class Jobs
 	[Fact]
 	public void J04_BuySetsubi()
 	{
-		var looks = Looks(Play.Run("wait 2\ngui +1万\ntap AddButton\nlook\ntap BuyButton\ntap BuyButton\nwait 1.5\nlook"));
+		// The effect shows at once, not only after the next autosave.
+		var looks = Looks(Play.Run("wait 2\ngui +1万\ntap AddButton\nlook\ntap BuyButton\ntap BuyButton\nlook"));
 		Assert.Contains("SetsubiDialog(Clone)/Count: \"所持数: 0\"", looks[0]);
 		Assert.Contains("SetsubiDialog(Clone)/Cost: \": 11\"", looks[0]);
 		Assert.Contains("RoomUI(Clone)/Title: \"ごはん\"", looks[1]);
@@ -85,14 +86,18 @@ public class Jobs
 	[Fact]
 	public void J05_BuyUpgradesWithGyoza()
 	{
-		var looks = Looks(Play.Run(Tutorial + "look\ngui +1万\ntap Tabs/Upgrades\nwait 1\ntap setsubi/UpgradeUI\nlook\n"
-			+ "tap BuyButton\nwait 1\nlook\ntap Tabs/Home\nwait 0.1\nlook"));
+		// Two upgrades back to back, their effects seen at once, not only after the next autosave.
+		var looks = Looks(Play.Run(Tutorial + "look\ngui +1万\ngui タップ 10000回\ntap Tabs/Upgrades\nwait 1\ntap setsubi/UpgradeUI\nlook\n"
+			+ "tap BuyButton\nwait 0.3\ntap teppan/UpgradeUI#2\ntap BuyButton\nwait 0.3\nlook\ntap Tabs/Home\ntap Teppan\nlook"));
 		Assert.Contains("Header/Kps: \"+1個/秒\"", looks[0]);
 		Assert.Contains("UpgradeDialog(Clone)/Title: \"新米\"", looks[1]);
 		Assert.Contains("UpgradeDialog(Clone)/Cost: \": 100\"", looks[1]);
 		Assert.Contains("setsubi/UpgradeUI(Clone): <Owned>", looks[2]);
+		Assert.Contains("teppan/UpgradeUI(Clone): <Owned>\nScreens/Upgrades/teppan/UpgradeUI(Clone)/Icon: [teppan_2]", looks[2]);
 		Assert.DoesNotContain("UpgradeDialog", looks[2]);
 		Assert.Contains("Header/Kps: \"+2個/秒\"", looks[3]);
+		Assert.Contains("Home/Teppan: [teppan_2]", looks[3]);
+		Assert.Contains("ProductionText/Text(Clone): \"5\"", looks[3]);
 	}
 
 	[Fact]
@@ -181,12 +186,15 @@ public class Jobs
 	[Fact]
 	public void J11_TemporaryBoosterAndSubHeader()
 	{
-		var looks = Looks(Play.Run(Rice + "gui その他\nwait 1\nlook\ngui 30秒インカム2倍\nwait 0.1\nlook\nwait 31\nlook"));
+		// The time in the background neither counts nor ends the boost.
+		var looks = Looks(Play.Run(Rice + "gui その他\nwait 1\nlook\ngui 30秒インカム2倍\nwait 0.1\nlook\nwait 12\npause\nwait 20\nresume\nlook\nwait 18.5\nlook"));
 		Assert.DoesNotContain("SubHeader", looks[0]);
 		Assert.Contains("SubHeader/Bar/Text: \"餃子の生産量2倍 (あと30秒)\"", looks[1]);
 		Assert.Contains("Header/Kps: \"+2個/秒\"", looks[1]);
-		Assert.DoesNotContain("SubHeader", looks[2]);
-		Assert.Contains("Header/Kps: \"+1個/秒\"", looks[2]);
+		Assert.Contains("SubHeader/Bar/Text: \"餃子の生産量2倍 (あと18秒)\"", looks[2]);
+		Assert.Contains("Header/Kps: \"+2個/秒\"", looks[2]);
+		Assert.DoesNotContain("SubHeader", looks[3]);
+		Assert.Contains("Header/Kps: \"+1個/秒\"", looks[3]);
 	}
 
 	[Fact]
@@ -305,9 +313,13 @@ public class Jobs
 	public void J20_Ads()
 	{
 		const string openUrl = "Application.OpenURL: http://apps.example/ad/gyoza?lang=ja";
-		var android = Play.Run(Tutorial + "tap OtherAppsButton\nwait 0.5", "Android");
-		Assert.Contains("Nend: icon shown", android);
+		// The home icon shows on Home alone.
+		var android = Play.Run(Tutorial + "tap OtherAppsButton\nwait 0.5\ntap Tabs/Collection\nwait 0.5\ntap Tabs/Home\nwait 0.5", "Android");
 		Assert.Contains(openUrl, android);
+		int away = android.IndexOf("> tap Tabs/Collection"), back = android.IndexOf("> tap Tabs/Home");
+		Assert.InRange(android.IndexOf("Nend: icon shown"), 0, away);
+		Assert.InRange(android.IndexOf("Nend: icon hidden", away), away, back);
+		Assert.InRange(android.IndexOf("Nend: icon shown", back), back, android.Length);
 
 		var iphone = Play.Run("wait 1\ntap OtherAppsButton\nwait 0.5", "IPhonePlayer");
 		Assert.Contains("CARUnityPlugin: notifyAppLaunch(", iphone);
@@ -336,9 +348,12 @@ public class Jobs
 				context.Response.Close();
 				return context.Request.HttpMethod + " " + context.Request.Url.PathAndQuery;
 			});
-			var output = Play.Run("wait 2", "IPhonePlayer", web: "http://127.0.0.1:" + port);
-			Assert.StartsWith("GET /version_table/row?version=", await served.WaitAsync(TimeSpan.FromSeconds(10)));
-			Assert.DoesNotContain("WWW Error", output);
+			// The game keeps running until the server has answered, so the answer finds it there.
+			using (var play = new Play("IPhonePlayer", web: "http://127.0.0.1:" + port)) {
+				play.Send("wait 2");
+				Assert.StartsWith("GET /version_table/row?version=", await served.WaitAsync(TimeSpan.FromSeconds(10)));
+				Assert.DoesNotContain("WWW Error", play.Finish("wait 1"));
+			}
 		}
 	}
 }

@@ -100,13 +100,16 @@ public class RulesData
 		Eq("26", g.accumulativeGyozaCount);
 		Assert.Equal(3, boxEvents);
 
-		// the change stream fires on subscribe, when the flag turns true and when a save clears it,
-		// not on every write
-		Assert.Equal(2, changes);
+		// the change stream fires on every write, while the flag is true already too, and not when
+		// a save clears it
+		changes = 0;
 		g.MarkAsUnchanged();
-		Assert.Equal(3, changes);
+		Assert.Equal(0, changes);
 		g.Gain(1);
-		Assert.Equal(4, changes);
+		var perGain = changes;
+		Assert.True(perGain > 0);
+		g.Gain(1);
+		Assert.Equal(2 * perGain, changes);
 		Destroy(w);
 	}
 }

@@ -6,7 +6,7 @@ using static EngineFixture;
 
 public class RulesIncome
 {
-	// Cached incomes refresh when a data flag turns true, as after each autosave.
+	// A batch of changes after a save, as between autosaves.
 	static void Batch(Services s, Action change)
 	{
 		s.GetService<SetsubisData>().MarkAsUnchanged();

@@ -1,6 +1,6 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api: BannerView, InterstitialAd). No ad network:
 // the ads log what they are asked; an interstitial answers LoadAd a frame later with OnAdLoaded,
-// as the SDK would, and on Android its screen pauses the app until the next frame.
+// as the SDK would, and on Android its screen pauses the app until the next frame the host asks for.
 using System;
 using UniRx;
 using UnityEngine;
@@ -64,7 +64,12 @@ namespace GoogleMobileAds.Api
             // On Android the ad's own screen sends the app to the background until it is closed.
             if (Application.platform == RuntimePlatform.Android) {
                 EngineHost.Pause();
-                Observable.NextFrame().Subscribe(_ => EngineHost.Resume());
+                Action close = null;
+                close = () => {
+                    EngineHost.WhilePaused -= close;
+                    EngineHost.Resume();
+                };
+                EngineHost.WhilePaused += close;
             }
         }
 

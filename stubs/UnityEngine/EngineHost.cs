@@ -54,12 +54,24 @@ namespace UnityEngine
 
 		public static void RegisterResource(string path, Object asset) { Resources.assets[path] = asset; }
 
-		public static void RunFrame() { Engine.RunFrame(); }
+		// While the app is paused no frame runs and no game time passes: a frame the host asks for
+		// then runs WhilePaused instead, what is in front of the app (an ad's own screen), which may
+		// resume it; the frame runs if it did.
+		static bool paused;
+		public static event Action WhilePaused;
+
+		public static void RunFrame()
+		{
+			if (paused && WhilePaused != null)
+				WhilePaused();
+			if (!paused)
+				Engine.RunFrame();
+		}
 
 		public static void RunFrames(int n)
 		{
 			for (var i = 0; i < n; i++)
-				Engine.RunFrame();
+				RunFrame();
 		}
 
 		public static void RunSeconds(float seconds) { RunFrames((int)Math.Ceiling(seconds / FrameStep - 1e-4)); }
@@ -74,8 +86,17 @@ namespace UnityEngine
 				Input.downFrame = Engine.frameCount + 1;
 		}
 
-		public static void Pause() { Engine.Broadcast("OnApplicationPause", true, true); }
-		public static void Resume() { Engine.Broadcast("OnApplicationPause", false, true); }
+		public static void Pause()
+		{
+			paused = true;
+			Engine.Broadcast("OnApplicationPause", true, true);
+		}
+
+		public static void Resume()
+		{
+			paused = false;
+			Engine.Broadcast("OnApplicationPause", false, true);
+		}
 		public static void Quit() { Engine.Broadcast("OnApplicationQuit", null, false); }
 
 		// The controls of the last OnGUI pass, e.g. "[Button] Save", "[Toggle on] Mute",
