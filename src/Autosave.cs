@@ -32,10 +32,10 @@ public class Autosave : MonoBehaviour
             return;
         }
 
-        // Throttle waits for one quiet second, so bursts of changes become one save. Concat only
-        // subscribes to the quit/pause stream after the throttled stream completes.
+        // Throttle waits for one quiet second, so bursts of changes become one save. A quit or
+        // pause saves at once.
         anyDataChanged.Throttle(TimeSpan.FromSeconds(1))
-            .Concat(_onQuitOrPause)
+            .Merge(_onQuitOrPause)
             .Subscribe(_ => SaveChanges())
             .AddTo(_disposeOnDestroy);
     }

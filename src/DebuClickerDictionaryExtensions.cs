@@ -109,7 +109,8 @@ public static class DebuClickerDictionaryExtensions {
   }
 
   public static DateTime? GetNullableDateTimeOrDefault(this IDictionary<string, object> dict, string key, Func<DateTime?> defaultValue) {
-    var value = dict.GetValueOrDefault(key, () => defaultValue());
+    // The default goes in stored form, a ToBinary long, like the values it stands for.
+    var value = dict.GetValueOrDefault(key, () => defaultValue()?.ToBinary());
     if (value != null) {
       return DateTime.FromBinary(Convert.ToInt64(value));
     } else {

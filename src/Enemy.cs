@@ -127,4 +127,10 @@ public class Enemy : MonoBehaviour
     _ai.transitionTrigger.Where(x => x == "COOLDOWN").Subscribe(_ => _cooldownStartTime = Time.time);
     _ai.transitionTrigger.Where(x => x != "COOLDOWN").Subscribe(_ => _cooldownStartTime = null);
   }
+
+  private void OnDestroy()
+  {
+    // A destroyed enemy no longer respawns or attacks.
+    _ai.Dispose();
+  }
 }

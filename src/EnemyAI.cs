@@ -122,7 +122,16 @@ public class EnemyAI
     _onRespawn.OnNext(enemyType);
     _logger.Debug("The enemy respawns!");
     // Set after onRespawn so subscribers have the new type before the first cooldown starts.
-    _transitionTrigger.Value = "COOLDOWN";
+    // Forced, since a respawn during COOLDOWN must schedule the new enemy's first attack.
+    _transitionTrigger.SetValueAndForceNotify("COOLDOWN");
+  }
+
+  /// <summary>
+  /// Cancels the pending respawn or attack timer; any later one is cancelled at once.
+  /// </summary>
+  public void Dispose()
+  {
+    _currentState.Dispose();
   }
 
   public void Kill()

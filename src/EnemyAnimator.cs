@@ -161,10 +161,11 @@ public class EnemyAnimator : MonoBehaviour
             });
 
         // Shows the idle clip while standing still and the walk clip while moving. This only
-        // switches on a change.
+        // switches on a change; other states read as null, so a return to WALK sets a clip again.
         cachedTransform.ObserveEveryDeltaPosition()
-            .Where(x => _transitionTrigger.Value == "WALK").Select(x => x != Vector3.zero).DistinctUntilChanged()
-            .Subscribe(x => spriteAnimator.clip = !x ? _idleClip : _walkClip);
+            .Select(x => _transitionTrigger.Value == "WALK" ? (bool?)(x != Vector3.zero) : null).DistinctUntilChanged()
+            .Where(x => x != null)
+            .Subscribe(x => spriteAnimator.clip = !x.Value ? _idleClip : _walkClip);
 
         // Frames with zero movement are skipped, so the enemy keeps its last facing when it stops.
         cachedTransform.ObserveEveryDeltaPosition()
@@ -240,13 +241,14 @@ public class EnemyAnimator : MonoBehaviour
             .Where(x => x == "KILL")
             .Subscribe(_ =>
             {
-                spriteAnimator.clip = _killClip;
-
                 // The 1 s delay lets the kill clip play visibly before the fade begins.
                 _currentState.Disposable = ColorTweens.FadeOut(sprite)
                     .SetDelay(1f)
                     .SetDuration(1f)
                     .AddOnCompleted(() => Destroy(gameObject));
+
+                // Set after the previous state, such as EAT, has been disposed and cleared its clip.
+                spriteAnimator.clip = _killClip;
             });
     }
 }

@@ -35,7 +35,7 @@ public class EnemyPresenter : MonoBehaviour
             .Subscribe(_ => enemy.ScheduleRespawn())
             .AddTo(this);
 
-        var _bgmTransition = new SerialDisposable();
+        var _bgmTransition = new SerialDisposable().AddTo(this);
 
         // Skip(1) ignores the value replayed on subscribe, so the music only changes on real
         // transitions.
@@ -54,7 +54,8 @@ public class EnemyPresenter : MonoBehaviour
                             GameObject.FindWithTag("Bgm").GetComponent<StateManager>().ChangeState("Main");
                         });
                 }
-            });
+            })
+            .AddTo(this);
     }
 
     void OnDestroy()

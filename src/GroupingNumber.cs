@@ -60,9 +60,7 @@ public class GroupingNumber
 			}
 			groups.Add (group);
 		}
-		// The bound compares an absolute index to a length that excludes the sign, so a leading
-		// minus drops the last group.
-		for (var i = start + remainder; i < length; i += groupSize) {
+		for (var i = start + remainder; i < s.Length; i += groupSize) {
 			var group = s.Substring (i, groupSize);
 			if (removeLeadingZeros) {
 				group = group.TrimStart (new char[]{ '0' });

@@ -198,6 +198,7 @@ public class Gyoza : MonoBehaviour
         // 表示を焼け表示にする。
         // Doneにするのはこの後
         shakeTweens.Stop();
+        _yaku = null;
         SetYaketaSprite();
         _onYaketa.OnNext(Unit.Default);
         _onYaketa.OnCompleted();

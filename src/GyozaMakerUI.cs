@@ -149,6 +149,7 @@ public class GyozaMakerUI : MonoBehaviour
                     {
                         var gyoza = removableGyozas[UnityEngine.Random.Range(0, removableGyozas.Length)];
                         _gyozas.Remove(gyoza);
+                        _removables.Remove(gyoza);
                         gyoza.LeaveGyoza();
                     }
                 }

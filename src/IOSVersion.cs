@@ -11,18 +11,27 @@ public static class IOSVersion {
 
 	delegate void StringCallback (IntPtr str);
 
+	// Native code can call back only into a static method marked for it, so the result goes
+	// through this field.
+	static string result;
+
+	[MonoPInvokeCallback (typeof (StringCallback))]
+	static void OnString (IntPtr str) {
+		result = System.Runtime.InteropServices.Marshal.PtrToStringAuto (str);
+	}
+
 	public static string bundleVersion {
 		get {
-			string result = null;
-			_GetVersion (str => result = System.Runtime.InteropServices.Marshal.PtrToStringAuto (str));
+			result = null;
+			_GetVersion (OnString);
 			return result;
 		}
 	}
 
 	public static string bundleShortVersionString {
 		get {
-			string result = null;
-			_GetShortVersionString (str => result = System.Runtime.InteropServices.Marshal.PtrToStringAuto (str));
+			result = null;
+			_GetShortVersionString (OnString);
 			return result;
 		}
 	}

@@ -48,10 +48,11 @@ public class LunchboxDialog : MonoBehaviour, ITapjoyEvent
         var bgm = GameObject.FindWithTag("Bgm");
         bgm.GetComponent<StateManager>().ChangeState("Main");
 
-        // Closing the ad without finishing brings back the watch button and lets the dialog be
-        // closed again.
+        // Closing the ad without finishing detaches the handler, brings back the watch button and
+        // lets the dialog be closed again.
         if (_videoAdCompleted == false)
         {
+            TapjoyPlugin.videoAdCompleted -= OnVideoAdCompleted;
             buttons.ChangeState("Unwatched");
             closeButton.SetActive(true);
             GameObject.FindWithTag("TouchBlockerBehindDialog").GetComponent<CloseDialogOnClick>().enabled = true;

@@ -43,9 +43,8 @@ public class ReviewRequestWithReward : MonoBehaviour
 		if (ReviewRequestWindow.isOpen) {
 			return;
 		}
-		// Each line of the text asset is one candidate message; a trailing newline adds an empty
-		// one.
-		var messages = this.messages.text.Split ('\n');
+		// Each non-empty line of the text asset is one candidate message.
+		var messages = this.messages.text.Split (new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
 
 		var context = new ReviewRequestContext ();

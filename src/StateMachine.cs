@@ -37,11 +37,11 @@ public class StateMachine : IDisposable, IObservable<string> {
 	}
 
 	/// <summary>
-	/// Read only access to the current state.
+	/// Read only access to the current state; null before the first change and after Dispose.
 	/// </summary>
 	public IState currentState {
 		get {
-			return GetState (_current);
+			return _current != null ? GetState (_current) : null;
 		}
 	}
 

@@ -77,8 +77,9 @@ public class StateManager : MonoBehaviour {
 			// Reads as null while other states are deactivated, so their disable handlers see no
 			// current state.
 			_current = null;
+			// Null or destroyed entries are skipped, as in GetState.
 			foreach (GameObject state in states) {
-				if (state != nextState) {
+				if (state && state != nextState) {
 					state.SetActive (false);
 				}
 			}

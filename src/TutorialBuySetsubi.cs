@@ -37,9 +37,9 @@ public class TutorialBuySetsubi : MonoBehaviour, IStateListener
 		TutorialArrow arrow = Services.main.GetService<TutorialArrow>();
 		SetsubisData setsubisData = Services.main.GetService<SetsubisData>();
 		
-		// The step counts as done once the "rice" setsubi count is at least 1.
+		// The step counts as done the first time the "rice" setsubi count is at least 1.
 		IObservable<SetsubisData.Setsubi> changed = setsubisData.OnChanged().Select(_ => setsubisData.GetSetsubi("rice"))
-			.Where(x => x.count >= 1);
+			.Where(x => x.count >= 1).First();
 
 		// Points the arrow at the first room's add button right away and again after every dialog
 		// closes, until rice is bought. It skips frames where rooms is null.

@@ -133,6 +133,10 @@ public class Jobs
 		Assert.Contains("Bgm: <Main>", looks[2]);
 		Assert.Contains("EnemyList/EnemyUI(Clone): <Unlocked>\nScreens/Collection/EnemyList/EnemyUI(Clone)/Sprite: [enemy_cat]", looks[3]);
 		Assert.Contains("EnemyDialog(Clone)/Title: \"ねこ\"", looks[4]);
+
+		// An enemy called while one is waiting to attack attacks all the same.
+		var look = Looks(Play.Run("gui +1万\nwait 1\ngui その他\ngui 敵出現\nwait 1\ngui 敵出現\nwait 4\nlook"))[0];
+		Assert.Contains("Header/Kcal: \"9900個\"", look);
 	}
 
 	[Fact]

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using ScottGarland;
 using UniRx;
+using UnityEngine;
 using Xunit;
 using static EngineFixture;
 
@@ -26,6 +27,8 @@ public class RulesData
 		Assert.Equal(new[] { 1, 2 }, d.GetIntArrayOrDefault("list", () => null));
 		Assert.Empty(d.GetArray<string>("absent"));
 		Assert.Null(d.GetNullableDateTimeOrDefault("n"));
+		var date = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+		Assert.Equal(date, d.GetNullableDateTimeOrDefault("absent", () => date));
 
 		var changed = false;
 		d.SetDefaultList("list", ref changed);
@@ -60,6 +63,26 @@ public class RulesData
 		Assert.Equal(2, r.GetService<Rooms>().GetRoom("a").count);
 		Assert.True(r.GetService<Upgrades>().GetUpgrade("x2").owned);
 		Assert.True(r.GetService<Upgrades>().GetUpgrade("teppan_1").owned);
+		Destroy(r);
+	}
+
+	[Fact]
+	public void AutosaveSavesAtOnceOnPause()
+	{
+		var w = NewWorld();
+		Load(() =>
+		{
+			var autosave = w.gameObject.AddComponent<Autosave>();
+			autosave.services = w;
+			return autosave;
+		});
+		w.GetService<GyozaData>().Gain(5);
+		EngineHost.Pause();
+		EngineHost.Resume();
+		Destroy(w);
+
+		var r = NewWorld(sameDir: true);
+		Eq("5", r.GetService<GyozaData>().gyozaCount);
 		Destroy(r);
 	}
 

@@ -33,6 +33,7 @@ public class RulesStates
 		Assert.Throws<ArgumentException>(() => sm.AddState("a", State.Create(p => { })));
 		var seen = new List<string>();
 		sm.Subscribe(seen.Add);
+		Assert.Null(sm.currentState);
 
 		sm.ChangeState("a");
 		sm.ChangeState("b");
@@ -48,6 +49,7 @@ public class RulesStates
 		Assert.Equal(new[] { "a-", "a+" }, log);
 		sm.Dispose();
 		Assert.Null(sm.current);
+		Assert.Null(sm.currentState);
 		Assert.Equal(new[] { "a-", "a+", "a-" }, log);
 	}
 
@@ -69,6 +71,8 @@ public class RulesStates
 				s.AddComponent<StateProbe>().log = log;
 				sm.states.Add(s);
 			}
+			// an unassigned entry is skipped
+			sm.states.Add(null);
 			return go;
 		});
 		sm.canTransition.Add((from, to) => to != "C");

@@ -197,9 +197,9 @@ namespace Miveno.Ads.Adfurikun.API
             AdfurikunBannerAd.AndroidTransition transition, bool visible)
         {
             // Point values are scaled by the density read in Init. Without Init, in the editor or
-            // off Android it stays 1, so a 320-wide ad is passed as 320.5.
+            // off Android it stays 1. Sizes are rounded to whole pixels.
             this.CallStatic ("addCustomSizeAd", appid, x * this.androidDensity, y * this.androidDensity,
-                (float)(width * this.androidDensity + 0.5f), (float)(height * this.androidDensity + 0.5f), (int)transition, visible);
+                (float)(int)(width * this.androidDensity + 0.5f), (float)(int)(height * this.androidDensity + 0.5f), (int)transition, visible);
             // The index is returned without any reply from the native side. It counts every
             // earlier custom-size call, because the counter is static and shared by all instances.
             return GetNextIndexGuess ();
