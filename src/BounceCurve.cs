@@ -67,37 +67,36 @@ public struct BounceCurve : ICurve {
   static Vector3 GetPoint(Vector3 startPoint, Vector3 endPoint, float height, int bounceCount, float bounciness, float t) {
     // This is the geometric sum 1+b+...+b^(count-1). For example, b=0.5 and count=3 give
     // (0.125-1)/(-0.5)=1.75. Bounciness must differ from 1, or the denominator is zero.
-    var bounceNumerator = (Mathf.Pow(bounciness, bounceCount) - 1f) / (bounciness - 1f);
-    var start = 0f;
+    var scaleSum = (Mathf.Pow(bounciness, bounceCount) - 1f) / (bounciness - 1f);
 
-    var startSum = 0f;
-    var endSum = start;
-    var b1 = 0f;
+    var slotEnd = 0f;
+    var distanceEnd = 0f;
+    var slotStart = 0f;
 
     // Each bounce gets an equal 1/count share of t. Its share of distance and its height scale by
     // b^i. With the example above, the distances are 0.571, 0.286 and 0.143.
     for (var i = 0; i < bounceCount; i++) {
-      var parabolaIndex = Mathf.Pow(bounciness, i);
+      var bounceScale = Mathf.Pow(bounciness, i);
 
-      b1 = startSum;
-      startSum += 1f / bounceCount;
-      var start2 = endSum;
-      endSum += parabolaIndex / bounceNumerator;
+      slotStart = slotEnd;
+      slotEnd += 1f / bounceCount;
+      var distanceStart = distanceEnd;
+      distanceEnd += bounceScale / scaleSum;
 
-      if (t <= startSum) {
-        var start3 = Vector3.Lerp(startPoint, endPoint, start2);
-        var end = Vector3.Lerp(startPoint, endPoint, endSum);
+      if (t <= slotEnd) {
+        var start = Vector3.Lerp(startPoint, endPoint, distanceStart);
+        var end = Vector3.Lerp(startPoint, endPoint, distanceEnd);
         // The first arc rises from the start point's height. Every arc lands at endPoint.y, and
         // later arcs also take off from it.
         if (i <= 0) {
           end.y = endPoint.y;
         } else {
-          start3.y = endPoint.y;
+          start.y = endPoint.y;
           end.y = endPoint.y;
         }
         // Rescales t to 0..1 within this bounce's slot.
-        var elapsedTime = (t - b1) / (1f / bounceCount);
-        var parabola = new ParabolicCurve(start3, end, height * parabolaIndex);
+        var elapsedTime = (t - slotStart) / (1f / bounceCount);
+        var parabola = new ParabolicCurve(start, end, height * bounceScale);
         return parabola.GetPoint(elapsedTime);
       }
     }

@@ -35,7 +35,7 @@ public class EnemyPresenter : MonoBehaviour
             .Subscribe(_ => enemy.ScheduleRespawn())
             .AddTo(this);
 
-        var _bgmTransition = new SerialDisposable().AddTo(this);
+        var bgmTransition = new SerialDisposable().AddTo(this);
 
         // Skip(1) ignores the value replayed on subscribe, so the music only changes on real
         // transitions.
@@ -43,13 +43,13 @@ public class EnemyPresenter : MonoBehaviour
             .Subscribe(alive =>
             {
                 if (alive) {
-                    _bgmTransition.Disposable = null;
+                    bgmTransition.Disposable = null;
 
                     GameObject.FindWithTag("Bgm").GetComponent<StateManager>().ChangeState("Enemy");
                 } else {
                     // The switch back to the main track waits 1 s. A new enemy appearing within
                     // that second cancels it.
-                    _bgmTransition.Disposable = Observable.Timer(TimeSpan.FromSeconds(1d))
+                    bgmTransition.Disposable = Observable.Timer(TimeSpan.FromSeconds(1d))
                         .Subscribe(_ => {
                             GameObject.FindWithTag("Bgm").GetComponent<StateManager>().ChangeState("Main");
                         });

@@ -37,13 +37,13 @@ public class GyozaBox : MonoBehaviour
                 gyozaMaker.CreateGyozas(10, transform.position);
 
                 // 発生した量をテキストで表示
-                var prefab = Services.main.GetService<ProductionTextGenerator>().Create(
+                var text = Services.main.GetService<ProductionTextGenerator>().Create(
                     gyozaBoxCount,
                     new Vector3(0, 0, 0),
                     Vector3.up * 50.0f, 2.0f,
                     300.0f);
                 // Enlarged so the box payout stands out from ordinary production text.
-                prefab.transform.localScale = new UnityEngine.Vector3(1.5f, 1.5f, 1.0f);
+                text.transform.localScale = new UnityEngine.Vector3(1.5f, 1.5f, 1.0f);
             })
             .AddTo(this);
     }

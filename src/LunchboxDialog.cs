@@ -95,9 +95,9 @@ public class LunchboxDialog : MonoBehaviour, ITapjoyEvent
         GameObject.FindWithTag("TouchBlockerBehindDialog").GetComponent<CloseDialogOnClick>().enabled = false;
 
         TapjoyPlugin.videoAdCompleted += OnVideoAdCompleted;
-        var taojoyEvent = new TapjoyEvent("video_unit", "1", this);
-        taojoyEvent.EnablePreload(true);
-        taojoyEvent.Send();
+        var tapjoyEvent = new TapjoyEvent("video_unit", "1", this);
+        tapjoyEvent.EnablePreload(true);
+        tapjoyEvent.Send();
     }
 
     public void OnCancelClick()

@@ -24,13 +24,13 @@ public class TeppanTapHandler : MonoBehaviour {
 	public void OnTap() {
 		var increment = TapGyozaMaker.current.OnTap();
 
-		var screenPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		screenPos.z = 0;
+		var worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+		worldPos.z = 0;
 
-		var createdSmoke = SmokeEffect.current.Create(screenPos);
+		var createdSmoke = SmokeEffect.current.Create(worldPos);
 		// Ties the smoke's lifetime to this handler so it is destroyed if the handler goes first.
 		createdSmoke.ToDisposable().AddTo(this);
-		Services.main.GetService<ProductionTextGenerator>().Create(increment, screenPos, Vector3.right * UnityEngine.Random.Range(-10f, 10f), 1.5f, 300f);
+		Services.main.GetService<ProductionTextGenerator>().Create(increment, worldPos, Vector3.right * UnityEngine.Random.Range(-10f, 10f), 1.5f, 300f);
 
 		gyozaMaker.PutGyoza();
 		PlayThrowSound();

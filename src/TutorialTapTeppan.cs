@@ -35,7 +35,7 @@ public class TutorialTapTeppan : MonoBehaviour, IStateListener
 		TutorialArrow arrow = Services.main.GetService<TutorialArrow>();
 		StatsData statsData = Services.main.GetService<StatsData>();
 		// Taps needed to finish this step, counted from entry.
-		const int tapCountPerLevelUp = 15;
+		const int requiredTapCount = 15;
 			
 		// 最初から鉄板が選択されている場合にタップ回数が足りてしまわないように、
 		// 現在のタップ回数を記憶しておく
@@ -43,9 +43,9 @@ public class TutorialTapTeppan : MonoBehaviour, IStateListener
 		// For example, if tapCount is 40 at entry, this fires when it reaches 55. First makes it
 		// fire only once.
 		IObservable<int> done = statsData.OnChanged().Select(_ => statsData.tapCount - tapCount)
-			.Where(x => x >= tapCountPerLevelUp).First();
+			.Where(x => x >= requiredTapCount).First();
 		
-		guide.ShowMessage(string.Format("まずは鉄板をタップして、\n餃子くんを{0}回焼いてみよう！", tapCountPerLevelUp),
+		guide.ShowMessage(string.Format("まずは鉄板をタップして、\n餃子くんを{0}回焼いてみよう！", requiredTapCount),
 			new Vector3(0f, -300f));
 		arrow.ShowWithSnap("Teppan");
 		

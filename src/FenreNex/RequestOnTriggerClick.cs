@@ -72,17 +72,17 @@ namespace FenreNex
             }
             publisher = new Subject<Event>();
 
-            var plugin = new APUnityPluginSetting();
+            var setting = new APUnityPluginSetting();
             string userId = APUnityPlugin.CreateRegisteredUserId(15);
 
-            plugin.setParam(APUnityPluginSetting.AndroidVideoAdTriggerKey, triggerKey);
-            plugin.setParam(APUnityPluginSetting.AndroidVideoAdCreativeId, creativeId);
-            plugin.setParam(APUnityPluginSetting.AndroidVideoAdSecretKey, secretKey);
-            plugin.setParam(APUnityPluginSetting.AndroidVideoAdUserId, userId);
+            setting.setParam(APUnityPluginSetting.AndroidVideoAdTriggerKey, triggerKey);
+            setting.setParam(APUnityPluginSetting.AndroidVideoAdCreativeId, creativeId);
+            setting.setParam(APUnityPluginSetting.AndroidVideoAdSecretKey, secretKey);
+            setting.setParam(APUnityPluginSetting.AndroidVideoAdUserId, userId);
             // エンドカードのCloseイベントとFailureイベントを受信するように設定します
-            plugin.setParam(APUnityPluginSetting.isReceiveEndcardEventNotification, true);
+            setting.setParam(APUnityPluginSetting.isReceiveEndcardEventNotification, true);
 
-            APUnityPlugin.OnTriggerClick(plugin, VideoAdPlaySuccess, VideoAdPlayFailure, VideoAdEndcardClose, VideoAdEndcardFailure);
+            APUnityPlugin.OnTriggerClick(setting, VideoAdPlaySuccess, VideoAdPlayFailure, VideoAdEndcardClose, VideoAdEndcardFailure);
 
             return publisher;
         }

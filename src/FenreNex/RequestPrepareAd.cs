@@ -23,8 +23,8 @@ namespace FenreNex
             }
             publisher = new Subject<Unit>();
 
-            var plugin = new APUnityPluginSetting();
-            APUnityPlugin.PrepareAdDelegate(plugin, PrepareAdSuccess, PrepareAdFailure);
+            var setting = new APUnityPluginSetting();
+            APUnityPlugin.PrepareAdDelegate(setting, PrepareAdSuccess, PrepareAdFailure);
 
             return publisher;
         }
