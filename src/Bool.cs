@@ -28,8 +28,7 @@ public sealed class Bool : System.IComparable<Bool>, System.IEquatable<Bool> {
   }
   public override int GetHashCode() {
     if (ReferenceEquals(this, True)) {
-      bool trueValue = true;
-      return trueValue.GetHashCode();
+      return true.GetHashCode();
     }
     else {
       return false.GetHashCode();

@@ -70,7 +70,7 @@ public class EnemyHistoryData : MonoBehaviour, IData
     public Enemy GetEnemy(int index)
     {
         // Returns null when the index is out of range or the entry is not a dictionary.
-        var entry = rawEnemies.Cast<object>().ElementAtOrDefault(index) as IDictionary<string, object>;
+        var entry = rawEnemies.ElementAtOrDefault(index) as IDictionary<string, object>;
         if (entry != null) {
             var id = entry.GetString("id");
             var createdAt = entry.GetDateTime("created_at");

@@ -90,7 +90,6 @@ public class Lunchbox : MonoBehaviour
             // Recomputed from current income, so it can differ from the amount shown in the dialog
             // if income changed.
             var kcal = income.income * contentKcal.x;
-            var productionTextGenerator = services.GetService<ProductionTextGenerator>();
 
             services.GetService<GyozaData>().Gain(kcal);
         }

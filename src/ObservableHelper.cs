@@ -41,7 +41,7 @@ public static class ObservableHelper
 		// Passes a source value only when it arrives right after an other value; consecutive
 		// source values drop.
 		return Observable.Merge (source2, other2)
-			.Pairwise ((x, y) => Tuple.Create ((bool)(x.Item1 == "O" && y.Item1 == "S"), y.Item2))
+			.Pairwise ((x, y) => Tuple.Create (x.Item1 == "O" && y.Item1 == "S", y.Item2))
 			.Where (x => x.Item1)
 			.Select (x => (T)x.Item2);
 	}

@@ -196,8 +196,6 @@ public class RewardBox : MonoBehaviour
         // first or this throws.
         if (reward is RewardGyozaSnapshot)
         {
-            var income = Services.main.GetService<Income>();
-
             var gyoza = (RewardGyozaSnapshot)reward;
             GainGyozas(gyoza.GyozaCount);
         }

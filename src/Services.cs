@@ -19,7 +19,7 @@ public class Services : MonoBehaviour
     
     public IEnumerable<object> all
     {
-        get { return _dict.Values.Cast<object>(); }
+        get { return _dict.Values; }
     }
     
     public T GetService<T>()
