@@ -60,7 +60,7 @@ public class SetsubiDialog : MonoBehaviour {
 		// silhouette until the first purchase.
 		var notYetUnlocked = room.people.count <= 0 || !room.people.IsUnlocked();
 		thumbnail.atlas = notYetUnlocked ? silhouetteAtlas.atlas : silhouetteAtlas.sourceAtlas;
-		thumbnail.color = notYetUnlocked ? new Color(0, 0, 0) : UnityEngine.Color.white;
+		thumbnail.color = notYetUnlocked ? Color.black : UnityEngine.Color.white;
 		thumbnail.spriteName = room.people.id + "_item";
 		thumbnail.MakePixelPerfect();
 		// Scale is reapplied after MakePixelPerfect, which resets it to the sprite's native size.
