@@ -164,8 +164,7 @@ public class DebuClickerGUIWindow : MonoBehaviour
             instance.OnTriggerClick();
         }));
         panel.controls.Add(new Button("敵出現", () => {
-            var instance = Enemy.current;
-            instance.ForceRespawn();
+            Enemy.current.ForceRespawn();
         }));
 
         return panel;

@@ -36,11 +36,11 @@ public static class ObservableHelper
 
 	public static IObservable<T> Following<T, TO> (this IObservable<T> source, IObservable<TO> other)
 	{
-		IObservable<Tuple<string, object>> source2 = source.Select (x => Tuple.Create ("S", (object)x));
-		IObservable<Tuple<string, object>> other2 = other.Select (x => Tuple.Create ("O", (object)x));
+		IObservable<Tuple<string, object>> taggedSource = source.Select (x => Tuple.Create ("S", (object)x));
+		IObservable<Tuple<string, object>> taggedOther = other.Select (x => Tuple.Create ("O", (object)x));
 		// Passes a source value only when it arrives right after an other value; consecutive
 		// source values drop.
-		return Observable.Merge (source2, other2)
+		return Observable.Merge (taggedSource, taggedOther)
 			.Pairwise ((x, y) => Tuple.Create (x.Item1 == "O" && y.Item1 == "S", y.Item2))
 			.Where (x => x.Item1)
 			.Select (x => (T)x.Item2);

@@ -46,8 +46,8 @@ public struct ParabolicCurve : ICurve {
     var ret = Vector3.Lerp(startPoint, endPoint, t);
     // Maps t from 0..1 to -1..1. The lift 1-u² is full height at t=0.5 and zero at both ends. For
     // example, t=0.25 gives 0.75*height.
-    var upper = t * 2f - 1f;
-    ret.y += (1f - upper * upper) * height;
+    var u = t * 2f - 1f;
+    ret.y += (1f - u * u) * height;
     return ret;
   }
 }

@@ -116,18 +116,14 @@ namespace Miveno.Ads.Adfurikun.API
             this.CallStatic ("addBannerAd", ad.androidAppID, (int)ad.position, (int)ad.transition, ad.visible);
             // Indices follow registration order from 0. Show and Hide ignore any index not yet
             // returned here.
-            int ret = bannerIndex;
-            bannerIndex++;
-            return ret;
+            return bannerIndex++;
         }
 
         int interstitialIndex = 0;
         public int RegisterInterstitialAd(AdfurikunIntersAd ad, AdfurikunUtility.TestMode isTestMode)
         {
             this.CallStatic ("addIntersAdSetting", ad.androidAppID, ad.frequency, ad.max, ad.intersadButtonName, ad.cancelButtonName, ad.customButtonName);
-            int ret = interstitialIndex;
-            interstitialIndex++;
-            return ret;
+            return interstitialIndex++;
         }
 
         bool wallIsSet = false;
